@@ -1,0 +1,60 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The start: dotnet run --project example -- RG RG 120
+/// A ball in the first argument's colours, the second's shots one a second.
+/// </summary>
+public static class Program {
+
+    public static void Main (string[] args) {
+        if (args.Length < 3) {
+            Console.WriteLine("usage: dotnet run --project example -- KOLORY STRZALY WYNIK   (e.g. RG RG 120)");
+            return;
+        }
+        string kolory = args[0];
+        string strzaly = new string(args[1].Where(s => "RGB".Contains(s)).ToArray());
+        int wynik = int.Parse(args[2]);
+
+        Scena.Nowa();
+        KulkaDestroy kulka = Scena.Kulka(3f);
+        Scena.Klatka();
+        kulka.NadajKolor(kolory.Contains('R'), kolory.Contains('G'), kolory.Contains('B'));
+        Scena.Klatka();
+        Pokaz("colour " + kolory, kulka);
+
+        int zniszczone = 0;
+        foreach (char s in strzaly) {
+            Scena.Czekaj(1f - Scena.krok, kulka);
+            if (!Scena.Zyje(kulka)) {
+                break;
+            }
+            Pokaz("before shot", kulka);
+            int trafienie = kulka.Destroy(s == 'R', s == 'G', s == 'B', false);
+            Scena.Klatka();
+            Pokaz("shot " + s + " -> " + trafienie, kulka);
+            if (kulka.GetComponent<Rigidbody>().isKinematic) {
+                zniszczone = 1;
+            }
+        }
+        Scena.Czekaj(30f, kulka);
+        Console.WriteLine($"t={Time.time:0.00} ball {(Scena.Zyje(kulka) ? "still there" : "gone")}, explosions: {string.Join(" ", Scena.Wybuchy())}");
+
+    }
+
+    static void Pokaz (string krok, KulkaDestroy k) {
+        Renderer r = k.GetComponent<Renderer>();
+        GameObject dziecko = new[] { k.childyRed, k.childyGreen, k.childyBlue, k.childyRG, k.childyGB, k.childyRB, k.childyRGB }.FirstOrDefault(d => d.activeSelf && Scena.Zyje(k));
+        Console.WriteLine($"t={Time.time:0.00} {krok}: colour {Kolor(r.material.color)}{(r.enabled ? "" : " hidden")}"
+            + $", child {dziecko?.name ?? "none"}"
+            + $", stripes {(k.lR1.enabled ? Kolor(k.lR1.startColor) + " " + Kolor(k.lR2.startColor) : "off")}"
+            + $", ring {(k.ko.lr.enabled ? Kolor(k.ko.lr.startColor) : "off")}"
+            + $", explosions {Scena.Wybuchy().Length}"
+            + $", kinematic {k.GetComponent<Rigidbody>().isKinematic}, layer {k.gameObject.layer}");
+    }
+
+    static string Kolor (Color c) {
+        return $"({c.r:0.##} {c.g:0.##} {c.b:0.##})";
+    }
+}
