@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The start: dotnet run --project example -- RG RG 120
-/// A ball in the first argument's colours, the second's shots one a second.
+/// A ball in the first argument's colours, the second's shots one a second, then the menu with
+/// the third as the saved top score.
 /// </summary>
 public static class Program {
 
@@ -41,6 +42,19 @@ public static class Program {
         Scena.Czekaj(30f, kulka);
         Console.WriteLine($"t={Time.time:0.00} ball {(Scena.Zyje(kulka) ? "still there" : "gone")}, explosions: {string.Join(" ", Scena.Wybuchy())}");
 
+        // the menu after the game, as the game and its buttons call it
+        LeaderBoard menu = Scena.menu;
+        PlayerPrefs.SetInt("topscore", wynik);
+        menu.LiczbaGier();
+        menu.LiczbaZniszczonychKulek(zniszczone);
+        menu.IleDniGral();
+        Console.WriteLine("buttons before sign-in: " + Przyciski(menu));
+        menu.LadowanieLiderbordow();
+        Console.WriteLine("buttons after sign-in: " + Przyciski(menu));
+        menu.OnShowLeaderBoard();
+        menu.OnShowOsiagniecie();
+        menu.OnLogOut();
+        Console.WriteLine($"counters: games {PlayerPrefs.GetInt("liczbaGier")}, balls destroyed {menu.LiczbaZniszczonychKulek()}, save-me {PlayerPrefs.GetInt("uzytoSaveMe")}, days {PlayerPrefs.GetInt("ktoryDzienPodRzad ")}");
     }
 
     static void Pokaz (string krok, KulkaDestroy k) {
@@ -56,5 +70,9 @@ public static class Program {
 
     static string Kolor (Color c) {
         return $"({c.r:0.##} {c.g:0.##} {c.b:0.##})";
+    }
+
+    static string Przyciski (LeaderBoard menu) {
+        return $"achievements {(menu.buttonAchievment.activeSelf ? "shown" : "hidden")}, leaderboard {(menu.buttonLeaderboard.activeSelf ? "shown" : "hidden")}";
     }
 }
