@@ -59,7 +59,7 @@ public static class Program {
 
     static void Pokaz (string krok, KulkaDestroy k) {
         Renderer r = k.GetComponent<Renderer>();
-        GameObject dziecko = new[] { k.childyRed, k.childyGreen, k.childyBlue, k.childyRG, k.childyGB, k.childyRB, k.childyRGB }.FirstOrDefault(d => d.activeSelf && Scena.Zyje(k));
+        GameObject dziecko = new[] { k.childyRed, k.childyGreen, k.childyBlue, k.childyRG, k.childyGB, k.childyRB, k.childyRGB }.FirstOrDefault(d => d.activeSelf);
         Console.WriteLine($"t={Time.time:0.00} {krok}: colour {Kolor(r.material.color)}{(r.enabled ? "" : " hidden")}"
             + $", child {dziecko?.name ?? "none"}"
             + $", stripes {(k.lR1.enabled ? Kolor(k.lR1.startColor) + " " + Kolor(k.lR2.startColor) : "off")}"
