@@ -19,10 +19,7 @@ public static class Program {
         int wynik = int.Parse(args[2]);
 
         Scena.Nowa();
-        KulkaDestroy kulka = Scena.Kulka(3f);
-        Scena.Klatka();
-        kulka.NadajKolor(kolory.Contains('R'), kolory.Contains('G'), kolory.Contains('B'));
-        Scena.Klatka();
+        KulkaDestroy kulka = Scena.Kolorowa(3f, kolory.Contains('R'), kolory.Contains('G'), kolory.Contains('B'));
         Pokaz("colour " + kolory, kulka);
 
         int zniszczone = 0;
@@ -59,7 +56,7 @@ public static class Program {
 
     static void Pokaz (string krok, KulkaDestroy k) {
         Renderer r = k.GetComponent<Renderer>();
-        GameObject dziecko = new[] { k.childyRed, k.childyGreen, k.childyBlue, k.childyRG, k.childyGB, k.childyRB, k.childyRGB }.FirstOrDefault(d => d.activeSelf);
+        GameObject dziecko = Scena.Dzieci(k).FirstOrDefault(d => d.activeSelf);
         Console.WriteLine($"t={Time.time:0.00} {krok}: colour {Kolor(r.material.color)}{(r.enabled ? "" : " hidden")}"
             + $", child {dziecko?.name ?? "none"}"
             + $", stripes {(k.lR1.enabled ? Kolor(k.lR1.startColor) + " " + Kolor(k.lR2.startColor) : "off")}"

@@ -69,19 +69,37 @@ public static class Scena {
         return k;
     }
 
+    /// <summary>
+    /// A ball after its first frame, coloured as the spawner colours it.
+    /// </summary>
+    public static KulkaDestroy Kolorowa (float wysokosc, bool R, bool G, bool B) {
+        KulkaDestroy k = Kulka(wysokosc);
+        Klatka();
+        k.NadajKolor(R, G, B);
+        Klatka();
+        return k;
+    }
+
+    /// <summary>
+    /// The ball's colour children.
+    /// </summary>
+    public static GameObject[] Dzieci (KulkaDestroy k) {
+        return new[] { k.childyRed, k.childyGreen, k.childyBlue, k.childyRG, k.childyGB, k.childyRB, k.childyRGB };
+    }
+
     static GameObject Dziecko (GameObject rodzic, string nazwa) {
         GameObject g = new GameObject(nazwa);
         g.transform.parent = rodzic.transform;
         return g;
     }
 
-    public static void Klatka (float dt = krok) {
+    public static void Klatka () {
         foreach (Rigidbody rb in ciala.Where(r => !r.isKinematic)) {
             Vector3 p = rb.transform.position;
-            p.y = System.Math.Max(0f, p.y - predkosc * dt);
+            p.y = System.Math.Max(0f, p.y - predkosc * krok);
             rb.transform.position = p;
         }
-        Engine.Frame(dt);
+        Engine.Frame(krok);
     }
 
     /// <summary>

@@ -14,13 +14,8 @@ public class KulkaTesty {
         Scena.Nowa();
     }
 
-    // A ball after its first frame, coloured as the spawner colours it.
     static KulkaDestroy Kulka (bool R, bool G, bool B, float wysokosc = 3f) {
-        KulkaDestroy k = Scena.Kulka(wysokosc);
-        Scena.Klatka();
-        k.NadajKolor(R, G, B);
-        Scena.Klatka();
-        return k;
+        return Scena.Kolorowa(wysokosc, R, G, B);
     }
 
     static Color Kolor (KulkaDestroy k) {
@@ -28,8 +23,7 @@ public class KulkaTesty {
     }
 
     static string[] AktywneDzieci (KulkaDestroy k) {
-        GameObject[] dzieci = { k.childyRed, k.childyGreen, k.childyBlue, k.childyRG, k.childyGB, k.childyRB, k.childyRGB };
-        return dzieci.Where(d => d.activeSelf).Select(d => d.name).ToArray();
+        return Scena.Dzieci(k).Where(d => d.activeSelf).Select(d => d.name).ToArray();
     }
 
     static float Promien (Vector3 v) {
